@@ -50,8 +50,7 @@ namespace Ads
         {
             get
             {
-                // Always false, so every check on it here lets ads through.
-                return false;
+                return IsOnlyNoAdsPurchased;
             }
         }
 
