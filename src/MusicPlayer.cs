@@ -349,6 +349,7 @@ public class MusicPlayer : MonoBehaviour
                     {
                         Debug.LogException(exc);
                         PlayCurrentSong(PlayListManager.GetNextTrack());
+                        yield break;
                     }
 
                     if (needToPlay)

@@ -22,6 +22,11 @@ public class ProgressAndContentTests : EngineTest
 
         reloaded.RemoveProgress("MyImages", 7);
         Assert.Equal(-1, GameProgressState.Load().GetProgress("MyImages", 7).normalProgress);
+
+        reloaded.AddProgress(alias, 3, 1, false);
+        reloaded.RemoveProgress(alias, 1);
+        reloaded.AddProgress(alias, 1, 5, false);
+        Assert.Equal(new[] { -1, 5, -1, 1 }, GameProgressState.Load().CollectProgress(alias, false));
     }
 
     [Fact]

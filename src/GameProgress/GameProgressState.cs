@@ -64,11 +64,19 @@ namespace GameProgress
         {
             Debug.Log("Add: " + index);
             // The array is grown so that a picture's slot equals its index; adding index 4 to two
-            // entries fills slots 2 to 4 with fresh entries, each at -1 progress.
-            PictureProgress[] new_progress_array = new PictureProgress[index + 1];
+            // entries fills slots 2 to 4 with fresh entries, each at -1 progress. An index below the
+            // length (a removed picture's) gets a fresh entry at its slot, and later entries move up one.
+            PictureProgress[] new_progress_array = new PictureProgress[Math.Max(index, pictures.Length) + 1];
             for (int i = 0; i < new_progress_array.Length; i++)
             {
-                new_progress_array[i] = i >= pictures.Length ?  new PictureProgress (i) : pictures[i];
+                if (i > index)
+                {
+                    new_progress_array[i] = pictures[i - 1];
+                }
+                else
+                {
+                    new_progress_array[i] = i >= pictures.Length || i == index ? new PictureProgress (i) : pictures[i];
+                }
             }
             pictures = new_progress_array;
             return new_progress_array[index];
