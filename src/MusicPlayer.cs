@@ -66,7 +66,7 @@ public class MusicPlayer : MonoBehaviour
 
             if (Source == null)
             {
-                InitialiZeSource();
+                InitializeSource();
             }
         }
     }
@@ -161,7 +161,7 @@ public class MusicPlayer : MonoBehaviour
             Instance.PlayOneShotSound(Instance.MagnetBuySound);
         }
     }
-    public static void PLayPigTweakSound()
+    public static void PlayPigTweakSound()
     {
         if (Instance != null)
         {
@@ -301,7 +301,7 @@ public class MusicPlayer : MonoBehaviour
             _MusicVolume = 0.3f;
         }
     }
-    public void InitialiZeSource()
+    public void InitializeSource()
     {
         // Music uses the AudioSource already on this object. Effects get their own added source,
         // so a one-shot never cuts off the track, and each has its own mute and volume.
@@ -412,7 +412,7 @@ public class MusicPlayer : MonoBehaviour
     }
 
 
-    public static void SeMusicVolume(float volume)
+    public static void SetMusicVolume(float volume)
     {
         _MusicVolume = volume;
     }
