@@ -17,7 +17,7 @@ public class RectTransformChanger : MonoBehaviour
         changers.Remove(this);
     }
 
-    public static void СhangePosition()
+    public static void ChangePosition()
     {
         foreach (RectTransformChanger changer in changers)
         {

@@ -347,7 +347,7 @@ namespace Ads
             {
                 Debug.Log("GiveNoAdsItemToUser ");
                 Soomla.Store.StoreInventory.GiveItem(DLC.Purchases.GoodOldPuzzlesStore.NO_ADS.ItemId, 1);
-                RectTransformChanger.СhangePosition();
+                RectTransformChanger.ChangePosition();
             }
             if (Instance != null)
             {
