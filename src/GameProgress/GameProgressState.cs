@@ -164,18 +164,18 @@ namespace GameProgress
 
         public static GameProgressState Load()
         {
-            GameProgressState sharedIntsData = null;
+            GameProgressState progressState = null;
 
             // If no file exists yet, an empty state is created and written at once so later loads
             // read a file.
             if (File.Exists(path))
                 using (Stream stream = new FileStream(path, FileMode.Open))
-                    sharedIntsData = serializer.Deserialize(stream) as GameProgressState;
+                    progressState = serializer.Deserialize(stream) as GameProgressState;
             else { 
-                sharedIntsData = new GameProgressState();
-                sharedIntsData.Save();
+                progressState = new GameProgressState();
+                progressState.Save();
             }
-            return sharedIntsData;
+            return progressState;
         }
 
         public void AddProgress(string alias, int index, int mode, bool rotation)
